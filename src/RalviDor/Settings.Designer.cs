@@ -1,0 +1,10 @@
+namespace RalviDor {
+    
+    
+    internal class Settings {
+        public Settings() {
+            
+        }
+        public static string ApplicationData = "";
+    }
+}
