@@ -9,6 +9,15 @@ using Newtonsoft.Json;
 
 namespace RalviDor
 {
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.Run(new Form1());
+        }
+    }
+
     internal class WebControl
     {
         public static Object GetVersionOfEdgeBrowserInstalled()

@@ -1693,11 +1693,11 @@ namespace CyteLio.Main_Comms {
                 return String.Empty;
             }
             finally {
-                if (m != null) {
-                    m.Close();
-                }
                 if (w != null) {
                     w.Close();
+                }
+                if (m != null) {
+                    m.Close();
                 }
             }
         }
