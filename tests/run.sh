@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds the program and its tests and runs every test under Mono; exits non-zero when a build
-# step or a test fails. Installs what is missing first.
+# step or a test fails. Installs what is missing first and starts the exchange stand-in.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 
@@ -23,6 +23,7 @@ if [ -z "${DISPLAY:-}" ]; then
 fi
 
 dotnet build tests/RalviDor.Tests/RalviDor.Tests.csproj
+bash stubs/exchange/start
 
 packages_folder=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
 set +e
