@@ -93,15 +93,22 @@ namespace RalviDor.Tests
             Assert.False(betfair.ActivateApplicationSubscription("unpaid-token"));
         }
 
-        [Fact]
-        public void MarketTreeCountsEveryNodeBelowTheRoot()
+        /// <summary>
+        /// Event types, events and markets: the nodes of the tree that the stand-in's data makes.
+        /// </summary>
+        public static int MarketTreeNodeCount()
         {
             string dataFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "stubs", "exchange", "data.json");
             JObject data = JObject.Parse(File.ReadAllText(dataFile));
             Dictionary<string, string> eventTypeOfEvent = data["events"].ToDictionary(e => (string)e["id"], e => (string)e["eventTypeId"]);
             List<string> eventIds = data["markets"].Select(m => (string)m["eventId"]).Distinct().ToList();
-            int expected = data["markets"].Count() + eventIds.Count + eventIds.Select(id => eventTypeOfEvent[id]).Distinct().Count();
+            return data["markets"].Count() + eventIds.Count + eventIds.Select(id => eventTypeOfEvent[id]).Distinct().Count();
+        }
 
+        [Fact]
+        public void MarketTreeCountsEveryNodeBelowTheRoot()
+        {
+            int expected = MarketTreeNodeCount();
             string errorMsg;
             Assert.Equal(0, new Betfair().ExtractAllMarketsWithNGAPI(out errorMsg));
             Assert.Equal(expected, LogIn(Subscriber, SubscriberPassword).ExtractAllMarketsWithNGAPI(out errorMsg));
