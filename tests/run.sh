@@ -14,11 +14,14 @@ if [ -n "$missing" ]; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y $missing
 fi
 
+display_answers() {
+    python3 -c "import socket; socket.socket(socket.AF_UNIX).connect('/tmp/.X11-unix/X99')" 2>/dev/null
+}
 if [ -z "${DISPLAY:-}" ]; then
     export DISPLAY=:99
-    if [ ! -e /tmp/.X11-unix/X99 ]; then
+    if ! display_answers; then
         Xvfb :99 -screen 0 1280x1024x24 >/dev/null 2>&1 &
-        for _ in $(seq 50); do [ -e /tmp/.X11-unix/X99 ] && break; sleep 0.1; done
+        for _ in $(seq 50); do display_answers && break; sleep 0.1; done
     fi
 fi
 
