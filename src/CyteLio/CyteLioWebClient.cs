@@ -35,8 +35,7 @@ namespace CyteLio
             giveUp = false;
             try
             {
-                // Fixed 10-second budget measured from the last SetValues. Retries do not reset
-                // started, so once past the cutoff each later check cancels and restarts again.
+                // 10-second budget measured from the last SetValues or restart.
                 DateTime cutOff = started.AddSeconds(10);
                 if (cutOff.Ticks < DateTime.Now.Ticks)
                 {
@@ -44,8 +43,14 @@ namespace CyteLio
                     // Allows at most two restarts, then sets giveUp.
                     if (retryCount < 2)
                     {
-                        retryCount++;
-                        DownloadDataAsync(new Uri(this.requestedURL), tag);
+                        // The cancelled download keeps the client busy until it completes, so
+                        // the restart waits for a later check.
+                        if (!IsBusy)
+                        {
+                            retryCount++;
+                            started = DateTime.Now;
+                            DownloadDataAsync(new Uri(this.requestedURL), tag);
+                        }
                         retry = true;
                     }
                     else

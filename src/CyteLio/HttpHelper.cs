@@ -152,10 +152,9 @@ namespace CyteLio
             Image image = null;
             try
             {
+                // The image keeps reading its stream, so it gets a memory copy of the download.
                 WebClient webClient = new WebClient();
-                Stream strm = webClient.OpenRead(url);
-                image = Image.FromStream(strm);
-                strm.Close();
+                image = Image.FromStream(new MemoryStream(webClient.DownloadData(url)));
                 if (image != null)
                 {
                     if (image.Height == 0 || image.Width == 0 || image.Size.IsEmpty)
@@ -214,8 +213,11 @@ namespace CyteLio
             }
             catch (Exception)
             {
-                dataCachePending.Remove(tag);
-                dataCachePendingClientId.Remove(tag);
+                lock (webClient)
+                {
+                    dataCachePending.Remove(tag);
+                    dataCachePendingClientId.Remove(tag);
+                }
             }
         }
 
@@ -272,19 +274,21 @@ namespace CyteLio
 
         /// <summary>
         /// Reading an image removes it from the cache, so each tag can be read only once. Unknown
-        /// tags give null.
+        /// tags give null. The image keeps reading its memory stream, which is left open.
         /// </summary>
         public Image GetDownloadedImage(String tag)
         {
             Image image = null;
             try
             {
-                if (dataCache.ContainsKey(tag))
+                lock (webClient)
                 {
-                    MemoryStream ms = new MemoryStream(dataCache[tag] as byte[]);
-                    image = Image.FromStream(ms);
-                    ms.Close();
-                    dataCache.Remove(tag);
+                    if (dataCache.ContainsKey(tag))
+                    {
+                        MemoryStream ms = new MemoryStream(dataCache[tag] as byte[]);
+                        image = Image.FromStream(ms);
+                        dataCache.Remove(tag);
+                    }
                 }
 		if (image != null)
                 {
@@ -383,7 +387,8 @@ namespace CyteLio
                 {
                     startIndex = indexEnd;
                     String str = text.Substring(indexStart + start.Length, indexEnd - (indexStart + start.Length));
-                    char[] strc = str.ToCharArray();
+                    // A closing bar puts the last piece through the same filter as the others.
+                    char[] strc = (str + "|").ToCharArray();
                     int startC = 0;
                     int endC = 0;
                     char currentChar = '0';
@@ -461,8 +466,7 @@ namespace CyteLio
 
         /// <summary>
         /// Like GetContentsAsArrayBarSeparated, but a kept piece must also contain criteriaSearch
-        /// and, when split by sep, have criteriaMatch at position criteriaIndex. The trailing piece
-        /// is still added unfiltered.
+        /// and, when split by sep, have criteriaMatch at position criteriaIndex.
         /// </summary>
         public String[] GetContentsAsArrayBarSeparated2(String text, String start, String end, String criteriaSearch, char[] sep, int criteriaIndex, String criteriaMatch, ref int startIndex)
         {
@@ -475,7 +479,8 @@ namespace CyteLio
                 {
                     startIndex = indexEnd;
                     String str = text.Substring(indexStart + start.Length, indexEnd - (indexStart + start.Length));
-                    char[] strc = str.ToCharArray();
+                    // A closing bar puts the last piece through the same filter as the others.
+                    char[] strc = (str + "|").ToCharArray();
                     int startC = 0;
                     int endC = 0;
                     char currentChar = '0';

@@ -182,7 +182,8 @@ namespace RalviDor
                 {
                     startIndex = indexEnd;
                     var str = text.Substring(indexStart + start.Length, indexEnd - (indexStart + start.Length));
-                    var strc = str.ToCharArray();
+                    // A closing bar puts the last piece through the same filter as the others.
+                    var strc = (str + "|").ToCharArray();
                     int startC = 0;
                     int endC = 0;
                     for (int ptr = 0; ptr < strc.Length; ptr++)
@@ -213,7 +214,6 @@ namespace RalviDor
                             startC = ptr + 1;
                         }
                     }
-                    // The trailing piece after the last '|' is added without the criteria filter.
                     if (startC < strc.Length)
                     {
                         endC = strc.Length;

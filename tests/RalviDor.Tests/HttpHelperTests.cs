@@ -18,6 +18,7 @@ namespace RalviDor.Tests
         private readonly HttpListener listener = new HttpListener();
         public readonly string Url;
         public readonly byte[] Png;
+        public int LateRequests;
 
         public TestSite()
         {
@@ -68,15 +69,34 @@ namespace RalviDor.Tests
                         body = Png;
                         response.ContentType = "image/png";
                         break;
+                    case "/late.png":
+                        // The first request gets no answer; later ones get the image after 200 ms.
+                        if (++LateRequests == 1)
+                        {
+                            continue;
+                        }
+                        Thread.Sleep(200);
+                        body = Png;
+                        break;
                     case "/page":
+                        break;
+                    case "/rpc-error":
+                        body = Encoding.UTF8.GetBytes("{\"jsonrpc\":\"2.0\",\"error\":{\"code\":-32700,\"message\":\"DSC-0008\"},\"id\":1}");
                         break;
                     default:
                         response.StatusCode = 404;
                         break;
                 }
-                response.ContentLength64 = body.Length;
-                response.OutputStream.Write(body, 0, body.Length);
-                response.Close();
+                try
+                {
+                    response.ContentLength64 = body.Length;
+                    response.OutputStream.Write(body, 0, body.Length);
+                    response.Close();
+                }
+                catch (Exception)
+                {
+                    // The client went away, or the site was closed while an answer was late.
+                }
             }
         }
 
@@ -147,9 +167,9 @@ namespace RalviDor.Tests
 
             index = 0;
             string bars = "{id=1;win|id=2;lose|xid=3;win|tail}";
-            Assert.Equal(new[] { "id=1;win", "xid=3;win", "tail" }, (string[])helper.GetContentsAsArrayBarSeparated(bars, "{", "}", null, "win", ref index));
+            Assert.Equal(new[] { "id=1;win", "xid=3;win" }, (string[])helper.GetContentsAsArrayBarSeparated(bars, "{", "}", null, "win", ref index));
             index = 0;
-            Assert.Equal(new[] { "id=1;win", "tail" }, (string[])helper.GetContentsAsArrayBarSeparated(bars, "{", "}", "id=1", "id=", ref index));
+            Assert.Equal(new[] { "id=1;win" }, (string[])helper.GetContentsAsArrayBarSeparated(bars, "{", "}", "id=1", "id=", ref index));
 
             Assert.Equal("quoted", helper.TrimString(" 'quoted' "));
             Assert.Null(helper.TrimString(null));
@@ -169,7 +189,7 @@ namespace RalviDor.Tests
 
             int index = 0;
             string[] kept = helper.GetContentsAsArrayBarSeparated2("{7,win,GB|7,place,GB|1,win,IE|end}", "{", "}", "win", new[] { ',' }, 2, "GB", ref index);
-            Assert.Equal(new[] { "7,win,GB", "end" }, kept);
+            Assert.Equal(new[] { "7,win,GB" }, kept);
         }
 
         [Fact]
@@ -206,6 +226,42 @@ namespace RalviDor.Tests
                     Assert.Equal(Color.FromArgb(255, 255, 0, 0), ((Bitmap)image).GetPixel(1, 1));
                 }
                 Assert.Null(helper.DownloadImage(site.Url + "missing"));
+            }
+        }
+
+        [Fact]
+        public void ATimedOutDownloadIsRestartedOnceWithAFreshBudget()
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            using (TestSite site = new TestSite())
+            {
+                CyteLio.CyteLioWebClient client = new CyteLio.CyteLioWebClient();
+                byte[] downloaded = null;
+                client.DownloadDataCompleted += (sender, e) =>
+                {
+                    if (!e.Cancelled && e.Error == null)
+                    {
+                        downloaded = e.Result;
+                    }
+                };
+                client.SetValues(site.Url + "late.png", "silk");
+                client.DownloadDataAsync(new Uri(site.Url + "late.png"), "silk");
+                while (site.LateRequests == 0)
+                {
+                    Thread.Sleep(10);
+                }
+                client.started = DateTime.Now.AddSeconds(-11);
+
+                bool giveUp = false;
+                DateTime deadline = DateTime.Now.AddSeconds(10);
+                while (downloaded == null && !giveUp && DateTime.Now < deadline)
+                {
+                    client.RetryIfRequired(out giveUp);
+                    Thread.Sleep(20);
+                }
+                Assert.False(giveUp);
+                Assert.Equal(site.Png, downloaded);
+                Assert.Equal(1, client.retryCount);
             }
         }
     }
