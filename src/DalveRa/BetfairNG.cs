@@ -171,13 +171,13 @@ namespace DalveRa
 								{
 									CyteLioHelper.APINGErrorDetails errorDetails = JsonConvert.DeserializeObject<CyteLioHelper.APINGErrorDetails>(jtokError.ToString());
 									exn.errorDetails							= errorDetails;
-									exn.message									= errorDetails.data.APINGException.errorDetails;
+									exn.message									= errorDetails.data?.APINGException?.errorDetails ?? "";
 								}
 								else
 								{
 									CyteLioHelper.AccountAPINGErrorDetails errorDetails = JsonConvert.DeserializeObject<CyteLioHelper.AccountAPINGErrorDetails>(jtokError.ToString());
 									exn.accountServicesErrorDetails				= errorDetails;
-									exn.message									= errorDetails.data.AccountAPINGException.errorDetails;
+									exn.message									= errorDetails.data?.AccountAPINGException?.errorDetails ?? "";
 								}
 								throw exn;
 							}
@@ -260,13 +260,13 @@ namespace DalveRa
 							{
 								CyteLioHelper.APINGErrorDetails errorDetails = JsonConvert.DeserializeObject<CyteLioHelper.APINGErrorDetails>(jtokError.ToString());
 								exn.errorDetails						= errorDetails;
-								exn.message								= errorDetails.data.APINGException.errorDetails;
+								exn.message								= errorDetails.data?.APINGException?.errorDetails ?? "";
 							}
 							else
 							{
 								CyteLioHelper.AccountAPINGErrorDetails errorDetails = JsonConvert.DeserializeObject<CyteLioHelper.AccountAPINGErrorDetails>(jtokError.ToString());
 								exn.accountServicesErrorDetails			= errorDetails;
-								exn.message								= errorDetails.data.AccountAPINGException.errorDetails;
+								exn.message								= errorDetails.data?.AccountAPINGException?.errorDetails ?? "";
 							}
 							throw exn;
 						}

@@ -225,6 +225,20 @@ namespace RalviDor.Tests
         }
 
         [Fact]
+        public void AnErrorWithoutNestedDataStaysAnApiError()
+        {
+            using (TestSite site = new TestSite())
+            {
+                string extraInfo;
+                CyteLioHelper.APINGException error = Assert.Throws<CyteLioHelper.APINGException>(() =>
+                    new BetfairNG().GetGenericListResponse(true, typeof(CyteLioHelper.EventTypeResult), (System.Net.HttpWebRequest)System.Net.WebRequest.Create(site.Url + "rpc-error"), out extraInfo));
+                Assert.Equal(CyteLioHelper.APINGException.ExceptionType.APING, error.exceptionType);
+                Assert.Equal("DSC-0008", error.errorDetails.message);
+                Assert.Equal("", error.message);
+            }
+        }
+
+        [Fact]
         public void LogOutEndsTheSession()
         {
             Betfair betfair = LogIn(Subscriber, SubscriberPassword);

@@ -517,13 +517,16 @@ namespace CyteLio.Main_Comms {
                 }
                 catch (CyteLioHelper.APINGException ex) {
                     if (ex.exceptionType == CyteLioHelper.APINGException.ExceptionType.APING) {
-                        string errorCode = ex.errorDetails.data.APINGException.errorCode;
+                        string errorCode = ex.errorDetails?.data?.APINGException?.errorCode;
                         if (errorCode == "INVALID_APP_KEY") {
                             result = true;
                         }
                         else {
                             unknownStatus = true;
                         }
+                    }
+                    else {
+                        unknownStatus = true;
                     }
                 }
                 catch (Exception) {
@@ -633,6 +636,7 @@ namespace CyteLio.Main_Comms {
             extraInfo = "";
 
             CyteLioHelper.MarketCatalogue marketCatalogue = null;
+            bool ownsBusyFlag = false;
             try {
                 // The busy flag is tested and set under the market lock. A caller that finds a
                 // fetch already in progress gets false rather than fetching twice.
@@ -642,6 +646,7 @@ namespace CyteLio.Main_Comms {
                     }
                     else {
                         marketInfo.busyGettingStaticMarket = true;
+                        ownsBusyFlag = true;
                     }
                 }
 
@@ -669,9 +674,11 @@ namespace CyteLio.Main_Comms {
                 extraInfo = "Exception caught in GetStaticMarketInfoWithNGAPI - " + exAPI.Message;
             }
             finally {
-                // The flag is cleared on every exit path, including exceptions, so later calls are
-                // not blocked.
-                marketInfo.busyGettingStaticMarket = false;
+                // The fetch that set the flag clears it on every exit path, including exceptions,
+                // so later calls are not blocked.
+                if (ownsBusyFlag) {
+                    marketInfo.busyGettingStaticMarket = false;
+                }
             }
             AppendToLog("GetStaticMarketInfoWithAPIIfRequired - Exit - Market Id " + marketInfo.MarketId);
             return result;
