@@ -116,7 +116,7 @@ namespace RalviDor
 
         /// <summary>
         /// Returns false for a missing key, a missing value or any registry exception, so callers
-        /// never see a failure. The opened key is not disposed here.
+        /// never see a failure.
         /// </summary>
         private static bool TryGetRegistryKey(string path, string key, out object value)
         {
@@ -129,6 +129,7 @@ namespace RalviDor
                     return false;
                 }
                 value = rk.GetValue(key);
+                rk.Close();
                 return value != null;
             }
             catch

@@ -130,6 +130,7 @@ namespace RalviDor.Tests
 
             market.RunnerInfo = new ArrayList { NewRunner("D", 9, 9.5) };
             Assert.Equal(new[] { "D" }, Names(market.GetSortedRunnerInfo(RunnerPriceComparer.RunnerComparisonType.Back_Asc)));
+            Assert.Equal(new object[] { "D" }, market.RunnerIndex.Keys);
             market.Release(null);
         }
 
@@ -239,6 +240,12 @@ namespace RalviDor.Tests
             Assert.Null(odds.LookupMetaData("12", CurrentMarketInformation.CLOTH_NUMBER));
             Assert.Null(odds.LookupMetaData("99", CurrentMarketInformation.JOCKEY_NAME));
             Assert.True(odds.IsMetaDataPopulated("12"));
+
+            MarketCatalogue noEvent = Catalogue("WIN", MarketBettingType.ODDS);
+            noEvent.Event = null;
+            CurrentMarketInformation plain = new CurrentMarketInformation();
+            plain.Initialise(noEvent);
+            Assert.Equal("Market", plain.name);
         }
     }
 }

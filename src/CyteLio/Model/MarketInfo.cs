@@ -765,7 +765,7 @@ namespace CyteLio.Model
         {
             get { return totalMatchedMA; }
             // Changing the window length discards all recorded samples.
-            set { totalMatchedMA = value; initialiseTotalMatchedRecord();}
+            set { lock (this) { totalMatchedMA = value; initialiseTotalMatchedRecord(); } }
         }
 
         /// <summary>
@@ -778,7 +778,7 @@ namespace CyteLio.Model
             {
                 if (totalMatchedMA > 0)
                 {
-                    lock(totalMatchedRecord)
+                    lock(this)
                     {
                         // The record only counts once its length equals totalMatchedMA. A changed
                         // MA rebuilds the arrays, filled with -1 until new samples arrive.
@@ -813,7 +813,7 @@ namespace CyteLio.Model
             {
                 if (totalMatchedMA > 0)
                 {
-                    lock(totalMatchedRecord)
+                    lock(this)
                     {
                         if (totalMatchedRecord.Length == totalMatchedMA)
                         {
@@ -1266,7 +1266,7 @@ namespace CyteLio.Model
         /// </summary>
         private void initialiseTotalMatchedRecord()
         {
-            lock (totalMatchedRecord )
+            lock (this)
             {
                 totalMatchedRecord = new int[totalMatchedMA];
                 // -1 marks a slot that has no sample yet.
@@ -1280,8 +1280,7 @@ namespace CyteLio.Model
         }
 
         /// <summary>
-        /// With runners present, entries are added or overwritten but never removed. Ids from an
-        /// earlier list stay in the index until an empty or null list clears it.
+        /// The index holds only the runners of the current list; an empty or null list clears it.
         /// </summary>
         private void RebuildRunnerIndex()
         {
@@ -1293,6 +1292,7 @@ namespace CyteLio.Model
                 return;
             }
 
+            runnerIndex.Clear();
             foreach (Runner runner in runners)
             {
                 runnerIndex[runner.id] = runner;

@@ -425,12 +425,11 @@ namespace CyteLio.Model
         /// <summary>
         /// Rebuilds all runner arrays from the catalogue, sized to current.runners.Length.
         /// runnerMetaData is not cleared, so entries for runners no longer in the catalogue stay in
-        /// it. current.Event.countryCode is read before the null check on Event below, so a null
-        /// Event throws here.
+        /// it.
         /// </summary>
         public void Initialise(CyteLioHelper.MarketCatalogue current)
         {
-            countryISO3 = current.Event.countryCode;
+            countryISO3 = current.Event != null ? current.Event.countryCode : "";
             numberOfWinners = 1;
             runnersMayBeAdded = false;
             eventTypeId = current.eventType.id;
