@@ -420,11 +420,6 @@ namespace CyteLio
                             startC = ptr + 1;
                         }
                     }
-                    if (startC < strc.Length)
-                    {
-                        endC = strc.Length;
-                        arr.Add(new String(strc, startC, endC - startC).Trim());
-                    }
                 }
             }
             String[] outStr = new string[arr.Count];
@@ -505,11 +500,6 @@ namespace CyteLio
                             }
                             startC = ptr + 1;
                         }
-                    }
-                    if (startC < strc.Length)
-                    {
-                        endC = strc.Length;
-                        arr.Add(new String(strc, startC, endC - startC).Trim());
                     }
                 }
             }

@@ -214,11 +214,6 @@ namespace RalviDor
                             startC = ptr + 1;
                         }
                     }
-                    if (startC < strc.Length)
-                    {
-                        endC = strc.Length;
-                        arr.Add(new String(strc, startC, endC - startC).Trim());
-                    }
                 }
             }
             var outStr = new string[arr.Count];

@@ -1286,13 +1286,12 @@ namespace CyteLio.Model
         {
             ArrayList runners = runnerInfo;
 
+            runnerIndex.Clear();
             if (runners == null || runners.Count == 0)
             {
-                runnerIndex.Clear();
                 return;
             }
 
-            runnerIndex.Clear();
             foreach (Runner runner in runners)
             {
                 runnerIndex[runner.id] = runner;
