@@ -39,31 +39,7 @@ namespace RalviDor.NewAuthenticationService {
         private System.Threading.SendOrPostCallback GetSubscriptionTokenOperationCompleted;
         
         private bool useDefaultCredentialsSetExplicitly;
-
-        private UpdateSignUpStatusCompletedEventHandler updateSignUpStatusCompletedHandler;
-
-        private CreateAccountV4CompletedEventHandler createAccountV4CompletedHandler;
-
-        private CreateAccountCompletedEventHandler createAccountCompletedHandler;
-
-        private AuthenticateProductCompletedEventHandler authenticateProductCompletedHandler;
-
-        private AuthenticateProductV4CompletedEventHandler authenticateProductV4CompletedHandler;
-
-        private AuthenticateProductLiteCompletedEventHandler authenticateProductLiteCompletedHandler;
-
-        private AuthenticateProductLiteV4CompletedEventHandler authenticateProductLiteV4CompletedHandler;
-
-        private CheckSessionV4CompletedEventHandler checkSessionV4CompletedHandler;
-
-        private CheckSessionCompletedEventHandler checkSessionCompletedHandler;
-
-        private PingTestCompletedEventHandler pingTestCompletedHandler;
-
-        private RegisterCompletedEventHandler registerCompletedHandler;
-
-        private GetSubscriptionTokenCompletedEventHandler getSubscriptionTokenCompletedHandler;
-
+        
         /// <remarks/>
         public Authenticate() {
             this.Url = "https://www.auth-service.example/ProductAuthenticationV3/AuthenticateV3.asmx";
@@ -103,292 +79,40 @@ namespace RalviDor.NewAuthenticationService {
         }
         
         /// <remarks/>
-        public event UpdateSignUpStatusCompletedEventHandler UpdateSignUpStatusCompleted {
-            add {
-                UpdateSignUpStatusCompletedEventHandler h = updateSignUpStatusCompletedHandler;
-                UpdateSignUpStatusCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    UpdateSignUpStatusCompletedEventHandler value2 = (UpdateSignUpStatusCompletedEventHandler)System.Delegate.Combine(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref updateSignUpStatusCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-            remove {
-                UpdateSignUpStatusCompletedEventHandler h = updateSignUpStatusCompletedHandler;
-                UpdateSignUpStatusCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    UpdateSignUpStatusCompletedEventHandler value2 = (UpdateSignUpStatusCompletedEventHandler)System.Delegate.Remove(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref updateSignUpStatusCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-        }
+        public event UpdateSignUpStatusCompletedEventHandler UpdateSignUpStatusCompleted;
         
         /// <remarks/>
-        public event CreateAccountV4CompletedEventHandler CreateAccountV4Completed {
-            add {
-                CreateAccountV4CompletedEventHandler h = createAccountV4CompletedHandler;
-                CreateAccountV4CompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    CreateAccountV4CompletedEventHandler value2 = (CreateAccountV4CompletedEventHandler)System.Delegate.Combine(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref createAccountV4CompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-            remove {
-                CreateAccountV4CompletedEventHandler h = createAccountV4CompletedHandler;
-                CreateAccountV4CompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    CreateAccountV4CompletedEventHandler value2 = (CreateAccountV4CompletedEventHandler)System.Delegate.Remove(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref createAccountV4CompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-        }
+        public event CreateAccountV4CompletedEventHandler CreateAccountV4Completed;
         
         /// <remarks/>
-        public event CreateAccountCompletedEventHandler CreateAccountCompleted {
-            add {
-                CreateAccountCompletedEventHandler h = createAccountCompletedHandler;
-                CreateAccountCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    CreateAccountCompletedEventHandler value2 = (CreateAccountCompletedEventHandler)System.Delegate.Combine(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref createAccountCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-            remove {
-                CreateAccountCompletedEventHandler h = createAccountCompletedHandler;
-                CreateAccountCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    CreateAccountCompletedEventHandler value2 = (CreateAccountCompletedEventHandler)System.Delegate.Remove(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref createAccountCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-        }
+        public event CreateAccountCompletedEventHandler CreateAccountCompleted;
         
         /// <remarks/>
-        public event AuthenticateProductCompletedEventHandler AuthenticateProductCompleted {
-            add {
-                AuthenticateProductCompletedEventHandler h = authenticateProductCompletedHandler;
-                AuthenticateProductCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    AuthenticateProductCompletedEventHandler value2 = (AuthenticateProductCompletedEventHandler)System.Delegate.Combine(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref authenticateProductCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-            remove {
-                AuthenticateProductCompletedEventHandler h = authenticateProductCompletedHandler;
-                AuthenticateProductCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    AuthenticateProductCompletedEventHandler value2 = (AuthenticateProductCompletedEventHandler)System.Delegate.Remove(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref authenticateProductCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-        }
+        public event AuthenticateProductCompletedEventHandler AuthenticateProductCompleted;
         
         /// <remarks/>
-        public event AuthenticateProductV4CompletedEventHandler AuthenticateProductV4Completed {
-            add {
-                AuthenticateProductV4CompletedEventHandler h = authenticateProductV4CompletedHandler;
-                AuthenticateProductV4CompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    AuthenticateProductV4CompletedEventHandler value2 = (AuthenticateProductV4CompletedEventHandler)System.Delegate.Combine(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref authenticateProductV4CompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-            remove {
-                AuthenticateProductV4CompletedEventHandler h = authenticateProductV4CompletedHandler;
-                AuthenticateProductV4CompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    AuthenticateProductV4CompletedEventHandler value2 = (AuthenticateProductV4CompletedEventHandler)System.Delegate.Remove(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref authenticateProductV4CompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-        }
+        public event AuthenticateProductV4CompletedEventHandler AuthenticateProductV4Completed;
         
         /// <remarks/>
-        public event AuthenticateProductLiteCompletedEventHandler AuthenticateProductLiteCompleted {
-            add {
-                AuthenticateProductLiteCompletedEventHandler h = authenticateProductLiteCompletedHandler;
-                AuthenticateProductLiteCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    AuthenticateProductLiteCompletedEventHandler value2 = (AuthenticateProductLiteCompletedEventHandler)System.Delegate.Combine(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref authenticateProductLiteCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-            remove {
-                AuthenticateProductLiteCompletedEventHandler h = authenticateProductLiteCompletedHandler;
-                AuthenticateProductLiteCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    AuthenticateProductLiteCompletedEventHandler value2 = (AuthenticateProductLiteCompletedEventHandler)System.Delegate.Remove(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref authenticateProductLiteCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-        }
+        public event AuthenticateProductLiteCompletedEventHandler AuthenticateProductLiteCompleted;
         
         /// <remarks/>
-        public event AuthenticateProductLiteV4CompletedEventHandler AuthenticateProductLiteV4Completed {
-            add {
-                AuthenticateProductLiteV4CompletedEventHandler h = authenticateProductLiteV4CompletedHandler;
-                AuthenticateProductLiteV4CompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    AuthenticateProductLiteV4CompletedEventHandler value2 = (AuthenticateProductLiteV4CompletedEventHandler)System.Delegate.Combine(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref authenticateProductLiteV4CompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-            remove {
-                AuthenticateProductLiteV4CompletedEventHandler h = authenticateProductLiteV4CompletedHandler;
-                AuthenticateProductLiteV4CompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    AuthenticateProductLiteV4CompletedEventHandler value2 = (AuthenticateProductLiteV4CompletedEventHandler)System.Delegate.Remove(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref authenticateProductLiteV4CompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-        }
+        public event AuthenticateProductLiteV4CompletedEventHandler AuthenticateProductLiteV4Completed;
         
         /// <remarks/>
-        public event CheckSessionV4CompletedEventHandler CheckSessionV4Completed {
-            add {
-                CheckSessionV4CompletedEventHandler h = checkSessionV4CompletedHandler;
-                CheckSessionV4CompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    CheckSessionV4CompletedEventHandler value2 = (CheckSessionV4CompletedEventHandler)System.Delegate.Combine(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref checkSessionV4CompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-            remove {
-                CheckSessionV4CompletedEventHandler h = checkSessionV4CompletedHandler;
-                CheckSessionV4CompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    CheckSessionV4CompletedEventHandler value2 = (CheckSessionV4CompletedEventHandler)System.Delegate.Remove(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref checkSessionV4CompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-        }
+        public event CheckSessionV4CompletedEventHandler CheckSessionV4Completed;
         
         /// <remarks/>
-        public event CheckSessionCompletedEventHandler CheckSessionCompleted {
-            add {
-                CheckSessionCompletedEventHandler h = checkSessionCompletedHandler;
-                CheckSessionCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    CheckSessionCompletedEventHandler value2 = (CheckSessionCompletedEventHandler)System.Delegate.Combine(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref checkSessionCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-            remove {
-                CheckSessionCompletedEventHandler h = checkSessionCompletedHandler;
-                CheckSessionCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    CheckSessionCompletedEventHandler value2 = (CheckSessionCompletedEventHandler)System.Delegate.Remove(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref checkSessionCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-        }
+        public event CheckSessionCompletedEventHandler CheckSessionCompleted;
         
         /// <remarks/>
-        public event PingTestCompletedEventHandler PingTestCompleted {
-            add {
-                PingTestCompletedEventHandler h = pingTestCompletedHandler;
-                PingTestCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    PingTestCompletedEventHandler value2 = (PingTestCompletedEventHandler)System.Delegate.Combine(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref pingTestCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-            remove {
-                PingTestCompletedEventHandler h = pingTestCompletedHandler;
-                PingTestCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    PingTestCompletedEventHandler value2 = (PingTestCompletedEventHandler)System.Delegate.Remove(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref pingTestCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-        }
+        public event PingTestCompletedEventHandler PingTestCompleted;
         
         /// <remarks/>
-        public event RegisterCompletedEventHandler RegisterCompleted {
-            add {
-                RegisterCompletedEventHandler h = registerCompletedHandler;
-                RegisterCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    RegisterCompletedEventHandler value2 = (RegisterCompletedEventHandler)System.Delegate.Combine(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref registerCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-            remove {
-                RegisterCompletedEventHandler h = registerCompletedHandler;
-                RegisterCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    RegisterCompletedEventHandler value2 = (RegisterCompletedEventHandler)System.Delegate.Remove(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref registerCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-        }
+        public event RegisterCompletedEventHandler RegisterCompleted;
         
         /// <remarks/>
-        public event GetSubscriptionTokenCompletedEventHandler GetSubscriptionTokenCompleted {
-            add {
-                GetSubscriptionTokenCompletedEventHandler h = getSubscriptionTokenCompletedHandler;
-                GetSubscriptionTokenCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    GetSubscriptionTokenCompletedEventHandler value2 = (GetSubscriptionTokenCompletedEventHandler)System.Delegate.Combine(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref getSubscriptionTokenCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-            remove {
-                GetSubscriptionTokenCompletedEventHandler h = getSubscriptionTokenCompletedHandler;
-                GetSubscriptionTokenCompletedEventHandler h2;
-                do {
-                    h2 = h;
-                    GetSubscriptionTokenCompletedEventHandler value2 = (GetSubscriptionTokenCompletedEventHandler)System.Delegate.Remove(h2, value);
-                    h = System.Threading.Interlocked.CompareExchange(ref getSubscriptionTokenCompletedHandler, value2, h2);
-                }
-                while ((object)h != h2);
-            }
-        }
+        public event GetSubscriptionTokenCompletedEventHandler GetSubscriptionTokenCompleted;
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/UpdateSignUpStatus", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
@@ -425,9 +149,9 @@ namespace RalviDor.NewAuthenticationService {
         }
         
         private void OnUpdateSignUpStatusOperationCompleted(object arg) {
-            if ((this.updateSignUpStatusCompletedHandler != null)) {
+            if ((this.UpdateSignUpStatusCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.updateSignUpStatusCompletedHandler(this, new UpdateSignUpStatusCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.UpdateSignUpStatusCompleted(this, new UpdateSignUpStatusCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -466,9 +190,9 @@ namespace RalviDor.NewAuthenticationService {
         }
         
         private void OnCreateAccountV4OperationCompleted(object arg) {
-            if ((this.createAccountV4CompletedHandler != null)) {
+            if ((this.CreateAccountV4Completed != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.createAccountV4CompletedHandler(this, new CreateAccountV4CompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.CreateAccountV4Completed(this, new CreateAccountV4CompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -507,9 +231,9 @@ namespace RalviDor.NewAuthenticationService {
         }
         
         private void OnCreateAccountOperationCompleted(object arg) {
-            if ((this.createAccountCompletedHandler != null)) {
+            if ((this.CreateAccountCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.createAccountCompletedHandler(this, new CreateAccountCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.CreateAccountCompleted(this, new CreateAccountCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -548,9 +272,9 @@ namespace RalviDor.NewAuthenticationService {
         }
         
         private void OnAuthenticateProductOperationCompleted(object arg) {
-            if ((this.authenticateProductCompletedHandler != null)) {
+            if ((this.AuthenticateProductCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.authenticateProductCompletedHandler(this, new AuthenticateProductCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.AuthenticateProductCompleted(this, new AuthenticateProductCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -589,9 +313,9 @@ namespace RalviDor.NewAuthenticationService {
         }
         
         private void OnAuthenticateProductV4OperationCompleted(object arg) {
-            if ((this.authenticateProductV4CompletedHandler != null)) {
+            if ((this.AuthenticateProductV4Completed != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.authenticateProductV4CompletedHandler(this, new AuthenticateProductV4CompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.AuthenticateProductV4Completed(this, new AuthenticateProductV4CompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -630,9 +354,9 @@ namespace RalviDor.NewAuthenticationService {
         }
         
         private void OnAuthenticateProductLiteOperationCompleted(object arg) {
-            if ((this.authenticateProductLiteCompletedHandler != null)) {
+            if ((this.AuthenticateProductLiteCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.authenticateProductLiteCompletedHandler(this, new AuthenticateProductLiteCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.AuthenticateProductLiteCompleted(this, new AuthenticateProductLiteCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -671,9 +395,9 @@ namespace RalviDor.NewAuthenticationService {
         }
         
         private void OnAuthenticateProductLiteV4OperationCompleted(object arg) {
-            if ((this.authenticateProductLiteV4CompletedHandler != null)) {
+            if ((this.AuthenticateProductLiteV4Completed != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.authenticateProductLiteV4CompletedHandler(this, new AuthenticateProductLiteV4CompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.AuthenticateProductLiteV4Completed(this, new AuthenticateProductLiteV4CompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -712,9 +436,9 @@ namespace RalviDor.NewAuthenticationService {
         }
         
         private void OnCheckSessionV4OperationCompleted(object arg) {
-            if ((this.checkSessionV4CompletedHandler != null)) {
+            if ((this.CheckSessionV4Completed != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.checkSessionV4CompletedHandler(this, new CheckSessionV4CompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.CheckSessionV4Completed(this, new CheckSessionV4CompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -753,9 +477,9 @@ namespace RalviDor.NewAuthenticationService {
         }
         
         private void OnCheckSessionOperationCompleted(object arg) {
-            if ((this.checkSessionCompletedHandler != null)) {
+            if ((this.CheckSessionCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.checkSessionCompletedHandler(this, new CheckSessionCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.CheckSessionCompleted(this, new CheckSessionCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -794,9 +518,9 @@ namespace RalviDor.NewAuthenticationService {
         }
         
         private void OnPingTestOperationCompleted(object arg) {
-            if ((this.pingTestCompletedHandler != null)) {
+            if ((this.PingTestCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.pingTestCompletedHandler(this, new PingTestCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.PingTestCompleted(this, new PingTestCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -838,9 +562,9 @@ namespace RalviDor.NewAuthenticationService {
         }
         
         private void OnRegisterOperationCompleted(object arg) {
-            if ((this.registerCompletedHandler != null)) {
+            if ((this.RegisterCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.registerCompletedHandler(this, new RegisterCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.RegisterCompleted(this, new RegisterCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -885,9 +609,9 @@ namespace RalviDor.NewAuthenticationService {
         }
         
         private void OnGetSubscriptionTokenOperationCompleted(object arg) {
-            if ((this.getSubscriptionTokenCompletedHandler != null)) {
+            if ((this.GetSubscriptionTokenCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.getSubscriptionTokenCompletedHandler(this, new GetSubscriptionTokenCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetSubscriptionTokenCompleted(this, new GetSubscriptionTokenCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
