@@ -18,14 +18,14 @@ namespace CyteLio.Main_Comms {
     /// </summary>
     public class Betfair {
         public const int HORSE_RACING_ROOT = 7;
-        public const int GREYHOUND_ROOT = 0x10fb;
+        public const int GREYHOUND_ROOT = 4339;
         public const int SOCCER_ROOT = 1;
         private const string NON_BREAKING_SPACE = "\u00A0";
-        private const int QUICK_TIMEOUT = 0x1f4;
-        private const int DEFAULT_TIMEOUT = 0x2710;
-        private const int LONGER_TIMEOUT = 0x4e20;
-        public const int TOTAL_THREADS = 0x12;
-        private int vendorId = 0x52;
+        private const int QUICK_TIMEOUT = 500;
+        private const int DEFAULT_TIMEOUT = 10000;
+        private const int LONGER_TIMEOUT = 20000;
+        public const int TOTAL_THREADS = 18;
+        private int vendorId = 82;
         private string locale = "en";
         private string apiCurrency = "";
         private const int DATA_SESSION = 0;
@@ -119,8 +119,8 @@ namespace CyteLio.Main_Comms {
             this.SetCookies(sessionToken);
             if (!registrationProcess) {
                 try {
-                    this.sessionsCreated[0] = true;
-                    this.sessionsCreated[1] = true;
+                    this.sessionsCreated[DATA_SESSION] = true;
+                    this.sessionsCreated[BET_SESSION] = true;
                 }
                 catch (Exception) {
                 }
@@ -138,13 +138,13 @@ namespace CyteLio.Main_Comms {
             // Only AUD maps to 1. Every other currency maps to 0.
             if (this.apiCurrency != null && this.apiCurrency.Length > 0) {
                 if (this.apiCurrency == "AUD") {
-                    return 1;
+                    return BetfairNG.EXCHANGE_AUS;
                 }
                 else {
-                    return 0;
+                    return BetfairNG.EXCHANGE_UK;
                 }
             }
-            return 0;
+            return BetfairNG.EXCHANGE_UK;
         }
 
         public bool EstablishedAnAPIConnection {
@@ -189,7 +189,7 @@ namespace CyteLio.Main_Comms {
         }
 
         public int GetExchange(MarketInfo mi) {
-            return 0;
+            return BetfairNG.EXCHANGE_UK;
         }
 
         /// <summary>
@@ -234,10 +234,8 @@ namespace CyteLio.Main_Comms {
                     tmp = endSpan;
                     this.GetHttpHelper().FindHtmlTag(page, tmp, "span", "span", ref startSpan, ref endSpan);
                     tmp = endSpan;
-                    string emailAddress2 = this.GetHttpHelper().FindHtmlTag(page, tmp, "span", "span", ref startSpan, ref endSpan);
-                    tmp = endSpan;
+                    emailAddress = this.GetHttpHelper().FindHtmlTag(page, tmp, "span", "span", ref startSpan, ref endSpan);
                     name = nameDtl;
-                    emailAddress = emailAddress2;
 
                     return true;
                 }
@@ -364,7 +362,7 @@ namespace CyteLio.Main_Comms {
             bool result = false;
             errorMsg = "";
             try {
-                CyteLioHelper.AccountDetailsResponse accountDetails = this.betfairNG.GetAccountDetails(0);
+                CyteLioHelper.AccountDetailsResponse accountDetails = this.betfairNG.GetAccountDetails(BetfairNG.EXCHANGE_UK);
                 this.apiCurrency = accountDetails.currencyCode;
                 this.locale = this.ValidateLocale(accountDetails.localeCode);
                 result = true;
@@ -425,8 +423,7 @@ namespace CyteLio.Main_Comms {
                     }
                 }
             }
-            catch (Exception ex) {
-                string tmp = ex.Message;
+            catch (Exception) {
             }
             return result;
         }
@@ -513,7 +510,7 @@ namespace CyteLio.Main_Comms {
             unknownStatus = false;
             if (this.betfairNG != null) {
                 try {
-                    this.betfairNG.ListEventTypes(0);
+                    this.betfairNG.ListEventTypes(BetfairNG.EXCHANGE_UK);
                 }
                 catch (CyteLioHelper.APINGException ex) {
                     if (ex.exceptionType == CyteLioHelper.APINGException.ExceptionType.APING) {
@@ -600,9 +597,7 @@ namespace CyteLio.Main_Comms {
         }
 
         public ThreadWrapper.Status ExtractOdds(MarketInfo marketInfo, bool includeFullDepth, bool includeTradedVolume, long callId, IFeedback feedback, out string extraInfo) {
-            ThreadWrapper.Status status;
-            status = this.ExtractOddsWithNGAPI(marketInfo, includeFullDepth, includeTradedVolume, callId, feedback, out extraInfo);
-            return status;
+            return this.ExtractOddsWithNGAPI(marketInfo, includeFullDepth, includeTradedVolume, callId, feedback, out extraInfo);
         }
 
 
@@ -729,7 +724,7 @@ namespace CyteLio.Main_Comms {
                                 this.AppendToLog("ExtractOddsWithNGAPI End - no static market - Market Id " + marketInfo.MarketId);
                                 this.LogToConsole("ExtractOddsWithNGAPI End - no static market - Market Id " + marketInfo.MarketId);
                                 status = ThreadWrapper.Status.Failed;
-                                marketInfo.FireOddsUpdatedEvent(dateCaptured, includeFullDepth ? true : includeTradedVolume);
+                                marketInfo.FireOddsUpdatedEvent(dateCaptured, includeFullDepth || includeTradedVolume);
                                 extraInfo = "GetStaticMarketInfo - " + extraInfo;
                                 return status;
                             }
@@ -993,8 +988,8 @@ namespace CyteLio.Main_Comms {
                                         if (marketInfo.totalMatchedMA > 0 && marketInfo.totalMatchedRecord.Length == marketInfo.totalMatchedMA) {
                                             lock (marketInfo.totalMatchedRecord) {
                                                 for (int i = marketInfo.totalMatchedMA - 1; i > 0; i--) {
-                                                    marketInfo.totalMatchedRecord[i] = marketInfo.totalMatchedRecord[i - 1]; ;
-                                                    marketInfo.totalMatchedRecordTime[i] = marketInfo.totalMatchedRecordTime[i - 1]; ;
+                                                    marketInfo.totalMatchedRecord[i] = marketInfo.totalMatchedRecord[i - 1];
+                                                    marketInfo.totalMatchedRecordTime[i] = marketInfo.totalMatchedRecordTime[i - 1];
                                                 }
                                                 marketInfo.totalMatchedRecord[0] = (int)marketInfo.totalMatched;
                                                 marketInfo.totalMatchedRecordTime[0] = DateTime.Now;
@@ -1010,13 +1005,12 @@ namespace CyteLio.Main_Comms {
                                         marketInfo.RunnerInfo = runners;
                                         this.AppendToLog("ExtractOddsWithNGAPI About to fire Odds Updated Event - Market Id " + marketInfo.MarketId);
                                         this.ExtraFeedback(feedback, ":  [ " + socketTime + " ] ");
-                                        marketInfo.FireOddsUpdatedEvent(dateCaptured, includeFullDepth ? true : includeTradedVolume);
+                                        marketInfo.FireOddsUpdatedEvent(dateCaptured, includeFullDepth || includeTradedVolume);
                                         this.AppendToLog("ExtractOddsWithNGAPI Fired Odds Updated Event - Market Id " + marketInfo.MarketId);
                                     }
                                     catch (Exception exJ0) {
-                                        string e = exJ0.Message;
                                         this.AppendToLog("ExtractOddsWithNGAPI - Exception 3 caught - Market Id " + marketInfo.MarketId);
-                                        extraInfo = "ExtractOddsWithNGAPI(3) - " + e;
+                                        extraInfo = "ExtractOddsWithNGAPI(3) - " + exJ0.Message;
                                     }
                                 }
                             }
@@ -1098,7 +1092,7 @@ namespace CyteLio.Main_Comms {
             if ((old != null) && (current != null) && (old.Count == current.Count)) {
                 bool same = true;
                 int i = 0;
-                while ((i < old.Count) && (same != false)) {
+                while ((i < old.Count) && same) {
                     same = ((CyteLio.Model.Runner)old[i]).AreOddsStakeAndVolumeTheSame(current[i] as CyteLio.Model.Runner);
                     i++;
                 }
@@ -1106,7 +1100,7 @@ namespace CyteLio.Main_Comms {
                 this.CalcBookPercs(current, out back, out lay);
                 string l = "{0}, {1}, {2}, {3}, {4}\r\n";
 
-                RalviDor.Utils.AppendToNamedLog(string.Format(l, RalviDor.Utils.GetCurrentTimeString(), (DateTime.Now.Ticks / (double)10000000), (same ? "SAME" : "DIFFERENT"), back, lay), "OddsUpdated.log");
+                RalviDor.Utils.AppendToNamedLog(string.Format(l, RalviDor.Utils.GetCurrentTimeString(), (DateTime.Now.Ticks / (double)TimeSpan.TicksPerSecond), (same ? "SAME" : "DIFFERENT"), back, lay), "OddsUpdated.log");
             }
         }
 
