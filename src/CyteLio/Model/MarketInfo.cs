@@ -404,8 +404,7 @@ namespace CyteLio.Model
             // Returns MinValue for a runner that never had an active FillOrKill bet.
             if (FillOrKillLastActiveOnRunner.ContainsKey(runnerId))
             {
-                DateTime dt = (DateTime)FillOrKillLastActiveOnRunner[runnerId];
-                return dt;
+                return (DateTime)FillOrKillLastActiveOnRunner[runnerId];
             }
             return DateTime.MinValue;
         }
@@ -793,8 +792,7 @@ namespace CyteLio.Model
                                 // This is the difference between the first and last slot, averaged
                                 // over the window length. For example, with MA 5, a first slot of
                                 // 1500 and a last slot of 1000 give (1500 - 1000) / 5 = 100.
-                                double value = (double)(startValue - endValue) / totalMatchedMA;
-                                return value;
+                                return (double)(startValue - endValue) / totalMatchedMA;
                             }
                         }
                     }
@@ -826,9 +824,8 @@ namespace CyteLio.Model
                                 // The duration in seconds comes from the tick difference of the
                                 // same two slots. For example, 500 matched across a span of 10 s
                                 // gives 50 per second.
-                                double duration = (double)(startTime.Ticks - endTime.Ticks) / (double)TimeSpan.TicksPerSecond;
-                                double value = (double)(startValue - endValue) / duration;
-                                return value;
+                                double duration = (double)(startTime.Ticks - endTime.Ticks) / TimeSpan.TicksPerSecond;
+                                return (startValue - endValue) / duration;
                             }
                         }
                     }
@@ -1074,10 +1071,9 @@ namespace CyteLio.Model
                 // This also rebuilds the matched record at the current MA, filled with -1.
                 initialiseTotalMatchedRecord();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // A normal consequence of race conditions - do not show.
-                string message = ex.Message;
             }
         }
 
@@ -1122,7 +1118,7 @@ namespace CyteLio.Model
             {
                 // ukHorseRaceWinOnly is only ever set to true here and in UpdateFromCurrentMarket.
                 // Nothing shown clears it.
-                if (currentMarket.countryISO3 == "GB" && currentMarket.eventTypeId == "7" &&
+                if (currentMarket.countryISO3 == "GB" && currentMarket.eventTypeId == DalveRa.MenuNavNode.HORSE_RACING_ROOT &&
                     currentMarket.numberOfWinners == 1 && currentMarket.marketTypeCode == "WIN")
                 {
                     ukHorseRaceWinOnly = true;
@@ -1166,7 +1162,7 @@ namespace CyteLio.Model
             try
             {
                 // Only set when the menuPath does not include a (race name).
-                if (currentMarket.countryISO3 == "GBR" && currentMarket.eventTypeId == "7" &&
+                if (currentMarket.countryISO3 == "GBR" && currentMarket.eventTypeId == DalveRa.MenuNavNode.HORSE_RACING_ROOT &&
                     currentMarket.numberOfWinners == 1 && currentMarket.menuPath.IndexOf('(') < 0)
                 {
                     ukHorseRaceWinOnly = true;

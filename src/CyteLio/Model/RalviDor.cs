@@ -13,7 +13,7 @@ namespace CyteLio.Model
         {
             this.marketId = marketId;
             this.startTime = startTime;
-            this .endTime = endTime;
+            this.endTime = endTime;
             this.includesFullDepth = includesFullDepth;
         }
         public string MarketId
@@ -55,8 +55,8 @@ namespace CyteLio.Model
         public MyBetsUpdatedEventArgs(string marketId, DateTime startTime, bool placeholderUpdate)
         {
             this.marketId = marketId;
-            this .startTime = startTime;
-            this .placeholderUpdate = placeholderUpdate;
+            this.startTime = startTime;
+            this.placeholderUpdate = placeholderUpdate;
         }
         public string MarketId
         {
@@ -240,23 +240,23 @@ namespace CyteLio.Model
             long xdate = 0L;
             long ydate = 0L;
 
-            MarketInfo xRunner = x as MarketInfo;
-            MarketInfo yRunner = y as MarketInfo;
+            MarketInfo xMarket = x as MarketInfo;
+            MarketInfo yMarket = y as MarketInfo;
 
             if (compType == MarketComparisonType.EventStart_Asc || compType == MarketComparisonType.EventStart_Desc)
             {
-                xdate = xRunner.EventStart.Ticks;
-                ydate = yRunner.EventStart.Ticks;
+                xdate = xMarket.EventStart.Ticks;
+                ydate = yMarket.EventStart.Ticks;
             }
             else if (compType == MarketComparisonType.Name_Asc || compType == MarketComparisonType.Name_Desc)
             {
-                xstr = xRunner.MarketName != null ? xRunner.MarketName : "";
-                ystr = yRunner.MarketName != null ? yRunner.MarketName : "";
+                xstr = xMarket.MarketName != null ? xMarket.MarketName : "";
+                ystr = yMarket.MarketName != null ? yMarket.MarketName : "";
             }
             else if (compType == MarketComparisonType.Volume_Asc || compType == MarketComparisonType.Volume_Desc)
             {
-                xval = xRunner.TotalMatched;
-                yval = yRunner.TotalMatched;
+                xval = xMarket.TotalMatched;
+                yval = yMarket.TotalMatched;
             }
 
             if (compType == MarketComparisonType.Volume_Asc)
