@@ -179,11 +179,11 @@ namespace CyteLio
         {
             try
             {
-                bool finished = true;
+                bool searching = true;
                 int loop = 0;
                 lock (webClient)
                 {
-                    while (finished && loop < 300)
+                    while (searching && loop < 300)
                     {
                         for (int ptr = 0; ptr < WEB_CLIENT_COUNT; ptr++)
                         {
@@ -198,12 +198,12 @@ namespace CyteLio
                                 // the timeout check in RetryIfRequired relies on.
                                 webClient[ptr].SetValues(url, tag);
                                 webClient[ptr].DownloadDataAsync(new Uri(url), tag);
-                                finished = false;
+                                searching = false;
                                 break;
                             }
                         }
 
-                        if (finished)
+                        if (searching)
                         {
                             Thread.Sleep(100);
                             loop++;
@@ -290,7 +290,7 @@ namespace CyteLio
                         dataCache.Remove(tag);
                     }
                 }
-		if (image != null)
+                if (image != null)
                 {
                     if (image.Height == 0 || image.Width == 0 || image.Size.IsEmpty)
                     {
@@ -400,20 +400,20 @@ namespace CyteLio
                             endC = ptr;
                             if (startC != ptr)
                             {
-                                String str2 = new String(strc, startC, endC - startC).Trim();
-                                int crit = str2.IndexOf(criteria);
+                                String piece = new String(strc, startC, endC - startC).Trim();
+                                int crit = piece.IndexOf(criteria);
                                 if (crit >= 0)
                                 {
                                     if (critStart != null)
                                     {
-                                        if (str2.IndexOf(critStart) == crit)
+                                        if (piece.IndexOf(critStart) == crit)
                                         {
-                                            arr.Add(str2);
+                                            arr.Add(piece);
                                         }
                                     }
                                     else
                                     {
-                                        arr.Add(str2);
+                                        arr.Add(piece);
                                     }
                                 }
                             }
@@ -487,14 +487,14 @@ namespace CyteLio
                             endC = ptr;
                             if (startC != ptr)
                             {
-                                String str2 = new String(strc, startC, endC - startC).Trim();
-                                int crit = str2.IndexOf(criteriaSearch);
+                                String piece = new String(strc, startC, endC - startC).Trim();
+                                int crit = piece.IndexOf(criteriaSearch);
                                 if (crit >= 0)
                                 {
-                                    String[] parts = str2.Split(sep);
+                                    String[] parts = piece.Split(sep);
                                     if (parts.Length > criteriaIndex && parts[criteriaIndex] == criteriaMatch)
                                     {
-                                        arr.Add(str2);
+                                        arr.Add(piece);
                                     }
                                 }
                             }

@@ -245,8 +245,7 @@ namespace DalveRa
 						}
 						else
 						{
-							object genericResult				= JsonConvert.DeserializeObject(jtokResult.ToString(), type);
-							ret									= genericResult;
+							ret									= JsonConvert.DeserializeObject(jtokResult.ToString(), type);
 						}
 					}
 					else
@@ -307,10 +306,8 @@ namespace DalveRa
 				using (HttpWebResponse response = (HttpWebResponse) request.GetResponse())
 				using (StreamReader sreader = new StreamReader(response.GetResponseStream(), Encoding.UTF8)) 
 				{
-					string jsonText					= sreader.ReadToEnd();
-					rawDataResponse					= jsonText;
-					object ntResult					= JsonConvert.DeserializeObject(jsonText, type);
-					ret								= ntResult;
+					rawDataResponse					= sreader.ReadToEnd();
+					ret								= JsonConvert.DeserializeObject(rawDataResponse, type);
 				}
 			}
 			catch(Exception exn)
@@ -608,8 +605,8 @@ namespace DalveRa
 
 		public CyteLioHelper.LogoutResponse GetLogoutResponse(HttpWebRequest request)
 		{
-			CyteLioHelper.LogoutResponse loginResponse		= GetSimpleResponse(typeof(CyteLioHelper.LogoutResponse), request) as CyteLioHelper.LogoutResponse;
-			return loginResponse;
+			CyteLioHelper.LogoutResponse logoutResponse		= GetSimpleResponse(typeof(CyteLioHelper.LogoutResponse), request) as CyteLioHelper.LogoutResponse;
+			return logoutResponse;
 		}
 
 		/// <summary>

@@ -194,20 +194,20 @@ namespace RalviDor
                             endC = ptr;
                             if (startC != ptr)
                             {
-                                var str2 = new String(strc, startC, endC - startC).Trim();
-                                int crit = str2.IndexOf(criteria);
+                                var piece = new String(strc, startC, endC - startC).Trim();
+                                int crit = piece.IndexOf(criteria);
                                 if (crit >= 0)
                                 {
                                     if (critStart != null)
                                     {
-                                        if (str2.IndexOf(critStart) == crit)
+                                        if (piece.IndexOf(critStart) == crit)
                                         {
-                                            arr.Add(str2);
+                                            arr.Add(piece);
                                         }
                                     }
                                     else
                                     {
-                                        arr.Add(str2);
+                                        arr.Add(piece);
                                     }
                                 }
                             }

@@ -147,7 +147,7 @@ namespace RalviDor
                 // Polls every 100 ms for up to 300 rounds, about thirty seconds. Loading is done
                 // once Busy is false and ReadyState reaches 4. Returns false on timeout or on a
                 // COM error.
-                while ((ie.Busy) || ((int)ie.ReadyState) < 4)
+                while ((ie.Busy) || (ie.ReadyState < SHDocVw.tagREADYSTATE.READYSTATE_COMPLETE))
                 {
                     // DoEvents keeps this thread's message queue pumping while it blocks, so the
                     // form stays responsive during the wait.
