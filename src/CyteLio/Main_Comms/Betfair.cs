@@ -219,22 +219,22 @@ namespace CyteLio.Main_Comms {
                 // Position 0 is treated the same as not found.
                 int index = page.IndexOf("s-about-you");
                 if (index > 0) {
-                    int tmp = index;
+                    int searchFrom = index;
                     int startSpan = 0;
                     int endSpan = 0;
                     // The name is read from the second span after the marker and the email from
                     // the sixth. The skipped spans must stay in this order.
-                    this.GetHttpHelper().FindHtmlTag(page, tmp, "span", "span", ref startSpan, ref endSpan);
-                    tmp = endSpan;
-                    string nameDtl = this.GetHttpHelper().FindHtmlTag(page, tmp, "span", "span", ref startSpan, ref endSpan);
-                    tmp = endSpan;
-                    this.GetHttpHelper().FindHtmlTag(page, tmp, "span", "span", ref startSpan, ref endSpan);
-                    tmp = endSpan;
-                    this.GetHttpHelper().FindHtmlTag(page, tmp, "span", "span", ref startSpan, ref endSpan);
-                    tmp = endSpan;
-                    this.GetHttpHelper().FindHtmlTag(page, tmp, "span", "span", ref startSpan, ref endSpan);
-                    tmp = endSpan;
-                    emailAddress = this.GetHttpHelper().FindHtmlTag(page, tmp, "span", "span", ref startSpan, ref endSpan);
+                    this.GetHttpHelper().FindHtmlTag(page, searchFrom, "span", "span", ref startSpan, ref endSpan);
+                    searchFrom = endSpan;
+                    string nameDtl = this.GetHttpHelper().FindHtmlTag(page, searchFrom, "span", "span", ref startSpan, ref endSpan);
+                    searchFrom = endSpan;
+                    this.GetHttpHelper().FindHtmlTag(page, searchFrom, "span", "span", ref startSpan, ref endSpan);
+                    searchFrom = endSpan;
+                    this.GetHttpHelper().FindHtmlTag(page, searchFrom, "span", "span", ref startSpan, ref endSpan);
+                    searchFrom = endSpan;
+                    this.GetHttpHelper().FindHtmlTag(page, searchFrom, "span", "span", ref startSpan, ref endSpan);
+                    searchFrom = endSpan;
+                    emailAddress = this.GetHttpHelper().FindHtmlTag(page, searchFrom, "span", "span", ref startSpan, ref endSpan);
                     name = nameDtl;
 
                     return true;
@@ -729,7 +729,6 @@ namespace CyteLio.Main_Comms {
                                 return status;
                             }
 
-                            DateTime staticDateTimeFinished = DateTime.Now;
                             this.AppendToLog("ExtractOddsWithNGAPI - About to getMarketPricesCompressed - Market Id " + marketInfo.MarketId);
                             try {
                                 string[] marketIds = new string[1];
@@ -861,8 +860,6 @@ namespace CyteLio.Main_Comms {
                                         }
                                         if (marketBook.runners != null) {
                                             int orderIndex = 0;
-                                            Hashtable tp = new Hashtable();
-                                            Hashtable btp = new Hashtable();
                                             Console.Out.WriteLine("Book Version:" + marketBook.version);
                                             foreach (CyteLioHelper.Runner r in marketBook.runners) {
                                                 // Only ACTIVE runners are added, so orderIndex
@@ -942,8 +939,7 @@ namespace CyteLio.Main_Comms {
                                                     // Stored after the comparison above, so the next
                                                     // update compares against this update's price.
                                                     marketInfo.runnerLastMatchedPrice[runner.id] = lastMatchedPrice;
-                                                    double adjustmentFactor = r.adjustmentFactor;
-                                                    runner.reductionFactor = adjustmentFactor;
+                                                    runner.reductionFactor = r.adjustmentFactor;
                                                     runner.reductionFactorSet = true;
                                                     if (r.sp != null) {
                                                         runner.farSPPrice = r.sp.farPrice;
