@@ -982,7 +982,7 @@ namespace CyteLio.Main_Comms {
                                         // index 0 and the oldest drops off the end. The cast to
                                         // int drops any fraction.
                                         if (marketInfo.totalMatchedMA > 0 && marketInfo.totalMatchedRecord.Length == marketInfo.totalMatchedMA) {
-                                            lock (marketInfo.totalMatchedRecord) {
+                                            lock (marketInfo) {
                                                 for (int i = marketInfo.totalMatchedMA - 1; i > 0; i--) {
                                                     marketInfo.totalMatchedRecord[i] = marketInfo.totalMatchedRecord[i - 1];
                                                     marketInfo.totalMatchedRecordTime[i] = marketInfo.totalMatchedRecordTime[i - 1];
