@@ -145,8 +145,8 @@ namespace RalviDor
             {
                 int timeout = 300;
                 // Polls every 100 ms for up to 300 rounds, about thirty seconds. Loading is done
-                // once Busy is false and ReadyState reaches 4. Returns false on timeout or on a
-                // COM error.
+                // once Busy is false and ReadyState reaches READYSTATE_COMPLETE. Returns false on
+                // timeout or on a COM error.
                 while ((ie.Busy) || (ie.ReadyState < SHDocVw.tagREADYSTATE.READYSTATE_COMPLETE))
                 {
                     // DoEvents keeps this thread's message queue pumping while it blocks, so the
